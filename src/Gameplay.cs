@@ -1617,6 +1617,7 @@ namespace Sliding_Threes
         public void setUpClassic()
         {
             paused = false;
+            newHighScoreClassic = false;
             gamePlayType = 0;
             gamePlayState = 0;
             state = 1;

@@ -130,6 +130,7 @@ namespace Puzzle.Tests
                 Assert.True(driver.runUntil(() => GameDriver.field<int>(Game1.gameplay, "state") == 1, 300));
                 Assert.Equal(0, monsterCount());
                 Assert.Equal(0, Game1.gameplay.hud.score);
+                Assert.False(GameDriver.field<bool>(Game1.gameplay, "newHighScoreClassic"));
             }
         }
 
