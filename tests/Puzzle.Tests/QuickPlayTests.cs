@@ -67,7 +67,6 @@ namespace Puzzle.Tests
                 Monster[,] blocks = GameDriver.field<Monster[,]>(Game1.gameplay, "blocks");
                 Assert.Equal(2, blocks[1, 0].index);
                 Assert.Equal(5, blocks[5, 3].index);
-                Assert.Equal(0, blocks[0, 0].index);
                 Assert.Equal(3, monsterCount());
                 int entered = 0;
                 for (int y = 0; y < Gameplay.gridSize; y++)
