@@ -135,6 +135,10 @@ namespace MyFirstLibrary
     public class Catalog
     {
         static Random random = new Random();
+        /// <summary>
+        /// The catalog font is large, drawn scaled down like the scoreboards' text.
+        /// </summary>
+        const float fontScale = 0.35f;
 
         Texture2D[] boxArts;
         SpriteFont font;
@@ -206,10 +210,10 @@ namespace MyFirstLibrary
         /// </summary>
         void drawBoxArt(SpriteBatch spriteBatch, Texture2D boxArt, Vector2 centre, string line)
         {
-            Vector2 size = font.MeasureString(line);
+            Vector2 size = font.MeasureString(line) * fontScale;
             spriteBatch.Begin();
             spriteBatch.Draw(boxArt, centre - new Vector2(boxArt.Width, boxArt.Height) / 2, Color.White);
-            spriteBatch.DrawString(font, line, new Vector2(centre.X - size.X / 2, centre.Y + boxArt.Height / 2 + size.Y / 2), Color.White);
+            spriteBatch.DrawString(font, line, new Vector2(centre.X - size.X / 2, centre.Y + boxArt.Height / 2 + size.Y / 2), Color.White, 0f, Vector2.Zero, fontScale, SpriteEffects.None, 0f);
             spriteBatch.End();
         }
     }

@@ -58,6 +58,24 @@ namespace Puzzle.Tests
         }
 
         [Fact]
+        public void passingLevelOneHundredShowsTheCompletionMessage()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                driver.toMainMenu();
+                Game1.worldMap.levels[99].activate();
+                driver.selectGame(1);
+                Assert.Equal(99, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+
+                Game1.worldMap.showLevelSummary(Game1.worldMap.levels[99].updateLevelData(true, 5000));
+                driver.press(Keys.A);
+                Assert.Equal(3, mapState());
+                driver.press(Keys.B);
+                Assert.Equal(0, mapState());
+            }
+        }
+
+        [Fact]
         public void trialShowsTheUnlockPromptOnLevelTwentyOneAndOnlyTheFullGamePlaysIt()
         {
             using (GameDriver driver = new GameDriver())
