@@ -46,6 +46,21 @@ namespace Puzzle.Tests
         }
 
         [Fact]
+        public void saveIconShowsOnlyWhileAStorageThreadRuns()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                SaveIcon icon = GameDriver.field<SaveIcon>(GameDriver.game, "saveIcon");
+                Game1.accessStorage = true;
+                driver.frames(1);
+                Assert.True(GameDriver.field<bool>(icon, "visible"));
+                Game1.accessStorage = false;
+                driver.frames(1);
+                Assert.False(GameDriver.field<bool>(icon, "visible"));
+            }
+        }
+
+        [Fact]
         public void extrasCatalogCreditsTellAFriendAndBack()
         {
             using (GameDriver driver = new GameDriver())
