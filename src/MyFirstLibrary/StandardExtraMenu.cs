@@ -187,17 +187,12 @@ namespace MyFirstLibrary
 
         public void drawLoading(SpriteBatch spriteBatch)
         {
-            drawAdvert(spriteBatch, "LOADING" + new string('.', (int)(loadingTime * 2) % 4));
+            drawBoxArt(spriteBatch, boxArts[advert], advertCentre, "LOADING" + new string('.', (int)(loadingTime * 2) % 4));
         }
 
         public void drawExiting(SpriteBatch spriteBatch)
         {
-            drawAdvert(spriteBatch, "THANKS FOR PLAYING");
-        }
-
-        void drawAdvert(SpriteBatch spriteBatch, string line)
-        {
-            drawBoxArt(spriteBatch, boxArts[advert], advertCentre, line);
+            drawBoxArt(spriteBatch, boxArts[advert], advertCentre, "THANKS FOR PLAYING");
         }
 
         public void draw(SpriteBatch spriteBatch)
