@@ -273,9 +273,9 @@ namespace Sliding_Threes
                         Game1.state = Game1.State.selectingGame;
                         Game1.beep.Play();
                     }
-                    else if (Game1.controllingPlayers.buttonPressed(0, Buttons.DPadDown) == true || Game1.controllingPlayers.buttonPressed(0, Buttons.LeftThumbstickDown) == true)
+                    else if (Game1.controllingPlayers.buttonPressed(0, Buttons.DPadUp) == true || Game1.controllingPlayers.buttonPressed(0, Buttons.LeftThumbstickUp) == true)
                     {
-                        // Moving down can only step onto an unlocked level, which keeps the
+                        // Moving up can only step onto an unlocked level, which keeps the
                         // selection inside the unlocked run.
                         if (levelSelection < levels.Length - 1 && levels[levelSelection + 1].locked == false)
                         {
@@ -283,7 +283,7 @@ namespace Sliding_Threes
                             Game1.beep.Play();
                         }
                     }
-                    else if (Game1.controllingPlayers.buttonPressed(0, Buttons.DPadUp) == true || Game1.controllingPlayers.buttonPressed(0, Buttons.LeftThumbstickUp) == true)
+                    else if (Game1.controllingPlayers.buttonPressed(0, Buttons.DPadDown) == true || Game1.controllingPlayers.buttonPressed(0, Buttons.LeftThumbstickDown) == true)
                     {
                         if (levelSelection > 0)
                         {

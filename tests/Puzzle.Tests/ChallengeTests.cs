@@ -76,6 +76,28 @@ namespace Puzzle.Tests
         }
 
         [Fact]
+        public void upStepsToTheNextUnlockedLevelAndDownBackTowardsLevelOne()
+        {
+            using (GameDriver driver = new GameDriver())
+            {
+                driver.toMainMenu();
+                Game1.worldMap.levels[1].activate();
+                Game1.worldMap.levels[2].activate();
+                driver.selectGame(1);
+                Assert.Equal(2, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+
+                driver.press(Keys.Up);
+                Assert.Equal(2, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                driver.press(Keys.Down, Keys.Down);
+                Assert.Equal(0, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                driver.press(Keys.Down);
+                Assert.Equal(0, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                driver.press(Keys.Up);
+                Assert.Equal(1, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+            }
+        }
+
+        [Fact]
         public void trialShowsTheUnlockPromptOnLevelTwentyOneAndOnlyTheFullGamePlaysIt()
         {
             using (GameDriver driver = new GameDriver())
