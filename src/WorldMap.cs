@@ -495,7 +495,7 @@ namespace Sliding_Threes
             {
                 // Every monster uses the size of the first monster texture scaled by 0.4, and sits
                 // on the opposite side from that row's trees, near the bottom of its tile.
-                monsterDecorationRects[i] = new Rectangle((i % 2 != 0) ? (int)(Game1.graphics.GraphicsDevice.Viewport.Width * 0.1f) : (int)(Game1.graphics.GraphicsDevice.Viewport.Width * 0.9f - (int)(monstersDecorations[0].Width * monsterScale)), (int)(mapCoordinates[i + 1].Y + worldMapEmpty.Height - (int)(monstersDecorations[0].Height * monsterScale) * 0.6f), (int)(monstersDecorations[0].Width * monsterScale), (int)(monstersDecorations[0].Height * monsterScale));
+                monsterDecorationRects[i] = new Rectangle((i % 2 == 0) ? (int)(Game1.graphics.GraphicsDevice.Viewport.Width * 0.1f) : (int)(Game1.graphics.GraphicsDevice.Viewport.Width * 0.9f - (int)(monstersDecorations[0].Width * monsterScale)), (int)(mapCoordinates[i + 1].Y + worldMapEmpty.Height - (int)(monstersDecorations[0].Height * monsterScale) * 0.6f), (int)(monstersDecorations[0].Width * monsterScale), (int)(monstersDecorations[0].Height * monsterScale));
                 monsterDecorationShadowRects[i] = new Rectangle(monsterDecorationRects[i].X, (int)(monsterDecorationRects[i].Y + monsterDecorationRects[i].Height * 0.9f), monsterDecorationRects[i].Width, (int)(monsterDecorationRects[i].Height * shadowScale));
             }
         }
