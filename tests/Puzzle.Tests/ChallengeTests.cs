@@ -14,6 +14,11 @@ namespace Puzzle.Tests
             return GameDriver.field<int>(Game1.worldMap, "state");
         }
 
+        static int levelSelection()
+        {
+            return GameDriver.field<int>(Game1.worldMap, "levelSelection");
+        }
+
         [Fact]
         public void passingLevelOneUnlocksAndSavesLevelTwo()
         {
@@ -24,7 +29,7 @@ namespace Puzzle.Tests
                 driver.toMainMenu();
                 driver.selectGame(1);
                 Assert.Equal(Game1.State.worldMap, Game1.state);
-                Assert.Equal(0, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(0, levelSelection());
 
                 driver.press(Keys.A);
                 Assert.Equal(1, mapState());
@@ -65,7 +70,7 @@ namespace Puzzle.Tests
                 driver.toMainMenu();
                 Game1.worldMap.levels[99].activate();
                 driver.selectGame(1);
-                Assert.Equal(99, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(99, levelSelection());
 
                 Game1.worldMap.showLevelSummary(Game1.worldMap.levels[99].updateLevelData(true, 5000));
                 driver.press(Keys.A);
@@ -84,16 +89,16 @@ namespace Puzzle.Tests
                 Game1.worldMap.levels[1].activate();
                 Game1.worldMap.levels[2].activate();
                 driver.selectGame(1);
-                Assert.Equal(2, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(2, levelSelection());
 
                 driver.press(Keys.Up);
-                Assert.Equal(2, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(2, levelSelection());
                 driver.press(Keys.Down, Keys.Down);
-                Assert.Equal(0, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(0, levelSelection());
                 driver.press(Keys.Down);
-                Assert.Equal(0, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(0, levelSelection());
                 driver.press(Keys.Up);
-                Assert.Equal(1, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(1, levelSelection());
             }
         }
 
@@ -108,7 +113,7 @@ namespace Puzzle.Tests
                     Game1.worldMap.levels[i].activate();
                 }
                 driver.selectGame(1);
-                Assert.Equal(20, GameDriver.field<int>(Game1.worldMap, "levelSelection"));
+                Assert.Equal(20, levelSelection());
 
                 driver.press(Keys.A, Keys.A);
                 driver.frames(3);
