@@ -45,9 +45,9 @@ namespace Sliding_Threes
                     actionRequested = true;
                 }
             }
-            // If the Guide was already visible on the first call, no selector has been started and
-            // result is still null here.
-            if (result.IsCompleted)
+            // Only a selector started here is collected: while the Guide was visible on the first
+            // call none has been started, and result is null or left from an earlier selector.
+            if (actionRequested && result.IsCompleted)
             {
                 // EndShowSelector can hand back null when the player cancels, and this still
                 // returns true, so callers have to check deviceForAll themselves.
@@ -75,7 +75,7 @@ namespace Sliding_Threes
                     actionRequested = true;
                 }
             }
-            if (result.IsCompleted)
+            if (actionRequested && result.IsCompleted)
             {
                 deviceForOne = StorageDevice.EndShowSelector(result);
                 actionRequested = false;
