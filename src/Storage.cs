@@ -122,6 +122,7 @@ namespace Sliding_Threes
                 {
                     if (device.IsConnected)
                     {
+                        deviceForAll = device;
                         saveHighScores();
                         loadHighScores();
                     }
