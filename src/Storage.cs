@@ -148,6 +148,8 @@ namespace Sliding_Threes
             // Pins this thread to hardware thread 4; SetProcessorAffinity exists only on the Xbox
             // build of the framework.
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -157,7 +159,7 @@ namespace Sliding_Threes
                 resultN.AsyncWaitHandle.WaitOne();
                 // The wait above blocks the calling thread until the container opens, so this
                 // should run off the game loop.
-                StorageContainer container = deviceForAll.EndOpenContainer(resultN);
+                container = deviceForAll.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -171,12 +173,12 @@ namespace Sliding_Threes
                     container.DeleteFile(filename);
 
                 // Create the file.
-                Stream stream = container.CreateFile(filename);
+                stream = container.CreateFile(filename);
 
                 BinaryWriter bw = new BinaryWriter(stream);
 
-                // The container must be disposed for the write to be committed; an exception
-                // before that skips both the close and the dispose.
+                // The container must be disposed for the write to be committed; on an exception
+                // the catch closes and disposes them instead.
                 Game1.globalScoreBoards.save(bw);
 
                 // Close the file.
@@ -187,6 +189,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 // Failures are swallowed, and the flag is cleared after the catch as well, so
                 // accessStorage ends up false on every path.
                 Game1.accessStorage = false;
@@ -197,6 +204,8 @@ namespace Sliding_Threes
         public void DoSaveGameOptions()
         {
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -204,7 +213,7 @@ namespace Sliding_Threes
 
                 // Wait for the WaitHandle to become signaled.
                 resultN.AsyncWaitHandle.WaitOne();
-                StorageContainer container = deviceForAll.EndOpenContainer(resultN);
+                container = deviceForAll.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -216,7 +225,7 @@ namespace Sliding_Threes
                     container.DeleteFile(filename);
 
                 // Create the file.
-                Stream stream = container.CreateFile(filename);
+                stream = container.CreateFile(filename);
 
                 BinaryWriter bw = new BinaryWriter(stream);
 
@@ -233,6 +242,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 Game1.accessStorage = false;
             }
             Game1.accessStorage = false;
@@ -241,6 +255,8 @@ namespace Sliding_Threes
         public void DoSavePlayerData()
         {
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -248,7 +264,7 @@ namespace Sliding_Threes
 
                 // Wait for the WaitHandle to become signaled.
                 resultN.AsyncWaitHandle.WaitOne();
-                StorageContainer container = deviceForOne.EndOpenContainer(resultN);
+                container = deviceForOne.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -260,7 +276,7 @@ namespace Sliding_Threes
                     container.DeleteFile(filename);
 
                 // Create the file.
-                Stream stream = container.CreateFile(filename);
+                stream = container.CreateFile(filename);
 
                 BinaryWriter bw = new BinaryWriter(stream);
 
@@ -275,6 +291,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 Game1.accessStorage = false;
             }
             Game1.accessStorage = false;
@@ -283,6 +304,8 @@ namespace Sliding_Threes
         public void loadHighScores()
         {
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -290,7 +313,7 @@ namespace Sliding_Threes
 
                 // Wait for the WaitHandle to become signaled.
                 resultN.AsyncWaitHandle.WaitOne();
-                StorageContainer container = deviceForAll.EndOpenContainer(resultN);
+                container = deviceForAll.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -309,7 +332,7 @@ namespace Sliding_Threes
                 }
 
                 // Open the file.
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                stream = container.OpenFile(filename, FileMode.Open);
 
                 BinaryReader br = new BinaryReader(stream);
 
@@ -324,6 +347,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 // A corrupt or unreadable file also falls back to a fresh scoreboard, which drops
                 // any scores that were stored.
                 Game1.globalScoreBoards = new MonsterTopScoreContainer(2, 10000);
@@ -334,6 +362,8 @@ namespace Sliding_Threes
         public void DoLoadGameOptions()
         {
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -341,7 +371,7 @@ namespace Sliding_Threes
 
                 // Wait for the WaitHandle to become signaled.
                 resultN.AsyncWaitHandle.WaitOne();
-                StorageContainer container = deviceForAll.EndOpenContainer(resultN);
+                container = deviceForAll.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -358,7 +388,7 @@ namespace Sliding_Threes
                 }
 
                 // Open the file.
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                stream = container.OpenFile(filename, FileMode.Open);
 
                 BinaryReader br = new BinaryReader(stream);
 
@@ -375,6 +405,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 Game1.accessStorage = false;
             }
         }
@@ -382,6 +417,8 @@ namespace Sliding_Threes
         public void DoLoadPlayerData()
         {
             Thread.CurrentThread.SetProcessorAffinity(new int[] { 4 });
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Open a storage container.
@@ -389,7 +426,7 @@ namespace Sliding_Threes
 
                 // Wait for the WaitHandle to become signaled.
                 resultN.AsyncWaitHandle.WaitOne();
-                StorageContainer container = deviceForOne.EndOpenContainer(resultN);
+                container = deviceForOne.EndOpenContainer(resultN);
                 // Close the wait handle.
                 resultN.AsyncWaitHandle.Close();
 
@@ -407,7 +444,7 @@ namespace Sliding_Threes
                 }
 
                 // Open the file.
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                stream = container.OpenFile(filename, FileMode.Open);
 
                 BinaryReader br = new BinaryReader(stream);
 
@@ -424,6 +461,11 @@ namespace Sliding_Threes
             }
             catch (Exception e)
             {
+                // Release what was opened before the failure.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 Game1.accessStorage = false;
             }
         }

@@ -78,20 +78,34 @@ namespace Puzzle.Tests
         }
 
         [Fact]
-        public void badScoreFileStartsFreshBoards()
+        public void badSaveFilesStartFreshBoardsAndAreClosedAgain()
         {
             using (GameDriver driver = new GameDriver())
             {
-                using (BinaryWriter bw = create(driver.saveFile("AllPlayers", "highscores.sav")))
+                string[] files = { driver.saveFile("AllPlayers", "highscores.sav"), driver.saveFile("AllPlayers", "options.sav"), driver.saveFile("One", "playerData.sav") };
+                using (BinaryWriter bw = create(files[0]))
                 {
                     bw.Write(2);
                     bw.Write(10000);
                     bw.Write(-5);
                 }
+                using (BinaryWriter bw = create(files[1]))
+                {
+                    bw.Write((byte)30);
+                }
+                using (BinaryWriter bw = create(files[2]))
+                {
+                    bw.Write(false);
+                }
 
                 driver.toMainMenu();
 
                 Assert.Equal(0, Game1.globalScoreBoards.getFullListSize(0));
+                // A load that breaks on a file still lets go of it.
+                foreach (string file in files)
+                {
+                    File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+                }
             }
         }
     }
