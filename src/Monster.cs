@@ -587,8 +587,7 @@ namespace Sliding_Threes
                                     pop1.Pitch = random.Next(0, 10) / 10f;
                                     pop1.Play();
                                 }
-
-                                if (pop2.State != SoundState.Playing)
+                                else if (pop2.State != SoundState.Playing)
                                 {
                                     pop2.Pitch = random.Next(0, 10) / 10f;
                                     pop2.Play();
