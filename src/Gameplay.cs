@@ -71,7 +71,7 @@ namespace Sliding_Threes
         byte ADegradation = 5;
         const int line4Multiplier = 2;
         const int line5Multiplier = 4;
-        const int line6Mulitplier = 8;
+        const int line6Multiplier = 8;
         SoundEffectInstance multiplierSound;
         float scale = 3.0f;
 
@@ -1250,10 +1250,8 @@ namespace Sliding_Threes
 
                         if (numberInLine > 2)
                         {
-                            // Run length maps to multiplier 3→1, 4→2, 5→4, 6→8. These match
-                            // line4Multiplier, line5Multiplier and line6Mulitplier, but the
-                            // numbers are written inline.
-                            multiplier += (numberInLine == 3 ? 1 : (numberInLine == 4 ? 2 : (numberInLine == 5 ? 4 : 8)));
+                            // Run length maps to multiplier 3→1, 4→2, 5→4, 6→8.
+                            multiplier += (numberInLine == 3 ? 1 : (numberInLine == 4 ? line4Multiplier : (numberInLine == 5 ? line5Multiplier : line6Multiplier)));
 
                             // A run of 4 earns special 7 only if no special was earned yet this
                             // move. A run of 5 or more always sets special 8, overriding a 7.
@@ -1353,7 +1351,7 @@ namespace Sliding_Threes
 
                         if (numberInLine > 2)
                         {
-                            multiplier += (numberInLine == 3 ? 1 : (numberInLine == 4 ? 2 : (numberInLine == 5 ? 4 : 8)));
+                            multiplier += (numberInLine == 3 ? 1 : (numberInLine == 4 ? line4Multiplier : (numberInLine == 5 ? line5Multiplier : line6Multiplier)));
 
                             if (numberInLine > 3)
                             {
