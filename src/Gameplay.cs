@@ -1561,7 +1561,7 @@ namespace Sliding_Threes
         /// </summary>
         private bool updatePulses(GameTime gameTime)
         {
-            bool out_ = true;
+            bool pulsesFinished = true;
 
             for (int i = 0; i < gridSize; i++)
             {
@@ -1569,12 +1569,12 @@ namespace Sliding_Threes
                 {
                     if (pulses[i, j].update(gameTime))
                     {
-                        out_ = false;
+                        pulsesFinished = false;
                     }
                 }
             }
 
-            return out_;
+            return pulsesFinished;
         }
         
         private void drawPulses(SpriteBatch spritebatch)
