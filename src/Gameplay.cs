@@ -512,9 +512,9 @@ namespace Sliding_Threes
                 // number of steps as alpha.
                 int wholeNumber = 255 / ADegradation;
 
-                RDegradation = (byte)((int)multiplierColor.R / wholeNumber);
-                GDegradation = (byte)((int)multiplierColor.G / wholeNumber);
-                BDegradation = (byte)((int)multiplierColor.B / wholeNumber);
+                RDegradation = (byte)(multiplierColor.R / wholeNumber);
+                GDegradation = (byte)(multiplierColor.G / wholeNumber);
+                BDegradation = (byte)(multiplierColor.B / wholeNumber);
 
 
                 multiplierString = "x" + multiplier;
