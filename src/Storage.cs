@@ -326,7 +326,7 @@ namespace Sliding_Threes
                     container.Dispose();
                     // With no file present, a fresh scoreboard is built with these arguments so
                     // that later addEntry calls still have somewhere to write.
-                    Game1.globalScoreBoards = new MonsterTopScoreContainer(2, 10000);
+                    Game1.globalScoreBoards = new MonsterTopScoreContainer(Game1.numberScoreBoards, Game1.scoresPerBoard);
                     Game1.accessStorage = false;
                     return;
                 }
@@ -354,7 +354,7 @@ namespace Sliding_Threes
                     container.Dispose();
                 // A corrupt or unreadable file also falls back to a fresh scoreboard, which drops
                 // any scores that were stored.
-                Game1.globalScoreBoards = new MonsterTopScoreContainer(2, 10000);
+                Game1.globalScoreBoards = new MonsterTopScoreContainer(Game1.numberScoreBoards, Game1.scoresPerBoard);
                 Game1.accessStorage = false;
             }
         }
