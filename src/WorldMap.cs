@@ -28,7 +28,7 @@ namespace Sliding_Threes
         /// The fixed size of 100 also sets the save format; changing it invalidates existing
         /// playerData.sav files.
         /// </summary>
-        public Level[] levels = new Level[100];
+        public Level[] levels = new Level[numberOfLevels];
         public int classicScoreBest = 0;
         public int sagaScoreTotal = 0;
 
