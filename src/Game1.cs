@@ -659,8 +659,8 @@ namespace Sliding_Threes
             {
                 requestPlayerDataSave = false;
                 accessStorage = true;
-                Thread saveScore = new Thread(storage.DoSavePlayerData);
-                saveScore.Start();
+                Thread saveProgress = new Thread(storage.DoSavePlayerData);
+                saveProgress.Start();
             }
             else
             {
@@ -789,8 +789,8 @@ namespace Sliding_Threes
                         if (storage.deviceForOne != null && storage.deviceForOne.IsConnected)
                         {
                             accessStorage = true;
-                            Thread loadScore = new Thread(storage.DoLoadPlayerData);
-                            loadScore.Start();
+                            Thread loadProgress = new Thread(storage.DoLoadPlayerData);
+                            loadProgress.Start();
                         }
                         setUpSelection++;
                     }
