@@ -235,8 +235,8 @@ namespace Sliding_Threes
             // The bubble texture is drawn at the top left. Its text area is 40% of the texture
             // wide and 60% high. It starts 40% in from the left when the monster faces normally,
             // and 20% in when flipped, so the text stays inside the mirrored bubble.
-            speechBoxRect = new Rectangle((int)((float)speechBox.Width* 0.4f), (int)((float)speechBox.Height * 0.2f),(int)((float)speechBox.Width*0.4f),(int)((float)speechBox.Height*0.6f));
-            speechBoxRectFlipped = new Rectangle((int)((float)speechBox.Width * 0.2f), (int)((float)speechBox.Height * 0.2f), (int)((float)speechBox.Width * 0.4f), (int)((float)speechBox.Height * 0.6f));
+            speechBoxRect = new Rectangle((int)(speechBox.Width* 0.4f), (int)(speechBox.Height * 0.2f),(int)(speechBox.Width*0.4f),(int)(speechBox.Height*0.6f));
+            speechBoxRectFlipped = new Rectangle((int)(speechBox.Width * 0.2f), (int)(speechBox.Height * 0.2f), (int)(speechBox.Width * 0.4f), (int)(speechBox.Height * 0.6f));
             // Text starts half the indent (20 pixels) inside the text area; WrapText gets the full
             // indent.
             speechVect.X = speechBoxRect.X + speechBoxIndent/2;
@@ -340,16 +340,16 @@ namespace Sliding_Threes
             // Panel rows are placed at fractions of the panel height: title at 0.1, stars at
             // 0.225, goal at 0.375, best at 0.5 and description box at 0.75. Text is centred on
             // these rows.
-            awardedStarsVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.225f - awardedStarsFrameHeight / 2;
+            awardedStarsVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.225f - awardedStarsFrameHeight / 2;
 
             goalScoreBarVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2-textbar.Width/2;
-            goalScoreBarVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.375f-textbar.Height/2;
+            goalScoreBarVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.375f-textbar.Height/2;
 
             bestScoreBarVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - textbar.Width / 2;
-            bestScoreBarVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.5f - textbar.Height / 2;
+            bestScoreBarVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.5f - textbar.Height / 2;
 
             levelDescriptionBoxVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - textBox.Width / 2;
-            levelDescriptionBoxVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.75f - textBox.Height / 2;
+            levelDescriptionBoxVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.75f - textBox.Height / 2;
             
             levelDescriptionVect.X = levelDescriptionBoxVect.X+5;
             levelDescriptionVect.Y = levelDescriptionBoxVect.Y+5;
@@ -365,7 +365,7 @@ namespace Sliding_Threes
             levelString = "LEVEL " + level.number;
             levelStringVect = Game1.font1.MeasureString(levelString);
             levelStringVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - levelStringVect.X / 2;
-            levelStringVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.1f - levelStringVect.Y / 2;
+            levelStringVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.1f - levelStringVect.Y / 2;
 
             //set up stars
             awardedStarsSource.Y = level.stars * awardedStarsFrameHeight;
@@ -396,12 +396,12 @@ namespace Sliding_Threes
             // drawn text.
             goalScoreVect = Game1.font1.MeasureString(goalScore) * goalAndBestScale;
             goalScoreVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - goalScoreVect.X / 2;
-            goalScoreVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.375f - goalScoreVect.Y / 2;
+            goalScoreVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.375f - goalScoreVect.Y / 2;
 
             bestScore = "BEST: " + BestScore;
             bestScoreVect = Game1.font1.MeasureString(bestScore) * goalAndBestScale;
             bestScoreVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - bestScoreVect.X / 2;
-            bestScoreVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.5f - bestScoreVect.Y / 2;
+            bestScoreVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.5f - bestScoreVect.Y / 2;
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace Sliding_Threes
 
             scoreStringVects[0] = Game1.font1.MeasureString(scoreStrings[0]);
             scoreStringVects[0].X = scoreHudVect.X + scoreHud.Width / 2 - scoreStringVects[0].X / 2;
-            scoreStringVects[0].Y = scoreHudVect.Y + (float)scoreHud.Height * 0.28125f - scoreStringVects[0].Y / 2;
+            scoreStringVects[0].Y = scoreHudVect.Y + scoreHud.Height * 0.28125f - scoreStringVects[0].Y / 2;
 
             updateScorePosition();
         }
@@ -498,7 +498,7 @@ namespace Sliding_Threes
             scoreStrings[1] = "" + score;
             scoreStringVects[1] = Game1.font1.MeasureString(scoreStrings[1]);
             scoreStringVects[1].X = scoreHudVect.X + scoreHud.Width / 2 - scoreStringVects[1].X / 2;
-            scoreStringVects[1].Y = scoreHudVect.Y + (float)scoreHud.Height * 0.7f - scoreStringVects[1].Y / 2;
+            scoreStringVects[1].Y = scoreHudVect.Y + scoreHud.Height * 0.7f - scoreStringVects[1].Y / 2;
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace Sliding_Threes
 
             bestScoreStringVects[0] = Game1.font1.MeasureString(bestScoreStrings[0]);
             bestScoreStringVects[0].X = bestScoreHudVect.X + scoreHud.Width / 2 - bestScoreStringVects[0].X / 2;
-            bestScoreStringVects[0].Y = bestScoreHudVect.Y + (float)scoreHud.Height * 0.28125f - bestScoreStringVects[0].Y / 2;
+            bestScoreStringVects[0].Y = bestScoreHudVect.Y + scoreHud.Height * 0.28125f - bestScoreStringVects[0].Y / 2;
 
             updateBestScorePosition();
         }
@@ -560,7 +560,7 @@ namespace Sliding_Threes
         {
             bestScoreStringVects[1] = Game1.font1.MeasureString(bestScoreStrings[1]);
             bestScoreStringVects[1].X = bestScoreHudVect.X + scoreHud.Width / 2 - bestScoreStringVects[1].X / 2;
-            bestScoreStringVects[1].Y = bestScoreHudVect.Y + (float)scoreHud.Height * 0.7f - bestScoreStringVects[1].Y / 2;
+            bestScoreStringVects[1].Y = bestScoreHudVect.Y + scoreHud.Height * 0.7f - bestScoreStringVects[1].Y / 2;
         }
 
         public void drawBestScore(SpriteBatch spriteBatch)
@@ -579,7 +579,7 @@ namespace Sliding_Threes
 
             timeStringVects[0] = Game1.font1.MeasureString(timeStrings[0]);
             timeStringVects[0].X = timeHudVect.X + scoreHud.Width / 2 - timeStringVects[0].X / 2;
-            timeStringVects[0].Y = timeHudVect.Y + (float)scoreHud.Height * 0.28125f - timeStringVects[0].Y / 2;
+            timeStringVects[0].Y = timeHudVect.Y + scoreHud.Height * 0.28125f - timeStringVects[0].Y / 2;
 
             updateTimePosition();
 
@@ -594,7 +594,7 @@ namespace Sliding_Threes
 
             timeStringVects[1] = Game1.font1.MeasureString(timeStrings[1]);
             timeStringVects[1].X = timeHudVect.X + scoreHud.Width / 2 - timeStringVects[1].X / 2;
-            timeStringVects[1].Y = timeHudVect.Y + (float)scoreHud.Height * 0.7f - timeStringVects[1].Y / 2;
+            timeStringVects[1].Y = timeHudVect.Y + scoreHud.Height * 0.7f - timeStringVects[1].Y / 2;
         }
 
         /// <summary>
@@ -623,7 +623,7 @@ namespace Sliding_Threes
 
             moveStringVects[0] = Game1.font1.MeasureString(moveStrings[0]);
             moveStringVects[0].X = moveHudVect.X + scoreHud.Width / 2 - moveStringVects[0].X / 2;
-            moveStringVects[0].Y = moveHudVect.Y + (float)scoreHud.Height * 0.28125f - moveStringVects[0].Y / 2;
+            moveStringVects[0].Y = moveHudVect.Y + scoreHud.Height * 0.28125f - moveStringVects[0].Y / 2;
 
             updateMovePosition();
 
@@ -635,7 +635,7 @@ namespace Sliding_Threes
 
             moveStringVects[1] = Game1.font1.MeasureString(moveStrings[1]);
             moveStringVects[1].X = moveHudVect.X + scoreHud.Width / 2 - moveStringVects[1].X / 2;
-            moveStringVects[1].Y = moveHudVect.Y + (float)scoreHud.Height * 0.7f - moveStringVects[1].Y / 2;
+            moveStringVects[1].Y = moveHudVect.Y + scoreHud.Height * 0.7f - moveStringVects[1].Y / 2;
         }
 
         /// <summary>
@@ -670,11 +670,11 @@ namespace Sliding_Threes
 
             nextStringVect = Game1.font1.MeasureString(nextString);
             nextStringVect.X = nextHudVect.X + nextHud.Width / 2 - nextStringVect.X / 2;
-            nextStringVect.Y = nextHudVect.Y + (float)nextHud.Height * 0.28125f - nextStringVect.Y / 2;
+            nextStringVect.Y = nextHudVect.Y + nextHud.Height * 0.28125f - nextStringVect.Y / 2;
 
             // The next monster is anchored at a third of the panel width and 10 pixels above its
             // vertical centre. It is public so the board code can draw the piece there.
-            nextMonsterVect.X = nextHudVect.X + (float)nextHud.Width * 0.33f;
+            nextMonsterVect.X = nextHudVect.X + nextHud.Width * 0.33f;
             nextMonsterVect.Y = nextHudVect.Y + nextHud.Height / 2 -10;
         }
 
@@ -704,23 +704,23 @@ namespace Sliding_Threes
 
             gameOverStringVect = Game1.font1.MeasureString(gameOverString);
             gameOverStringVect.X = gameOverHudVect.X + gameOverHud.Width / 2 - gameOverStringVect.X / 2;
-            gameOverStringVect.Y = gameOverHudVect.Y + (float)gameOverHud.Height * 0.28125f - gameOverStringVect.Y / 2;
+            gameOverStringVect.Y = gameOverHudVect.Y + gameOverHud.Height * 0.28125f - gameOverStringVect.Y / 2;
 
             // The shadow copy is drawn 2 pixels up and left, in black, before the white text.
             gameOverShadowStringVect.X = gameOverStringVect.X-2;
             gameOverShadowStringVect.Y = gameOverStringVect.Y-2;
 
-            gameOverReplayVect.X = gameOverHudVect.X + gameOverHud.Width * 0.75f - (float)actionIcons.frameWidth * 0.5f;
+            gameOverReplayVect.X = gameOverHudVect.X + gameOverHud.Width * 0.75f - actionIcons.frameWidth * 0.5f;
             gameOverReplayVect.Y = gameOverHudVect.Y + gameOverHud.Height * 0.66f - (actionIcons.frameWidth / 2);
 
-            gameOverHomeVect.X = gameOverHudVect.X + gameOverHud.Width * 0.25f - (float)actionIcons.frameWidth * 0.5f;
+            gameOverHomeVect.X = gameOverHudVect.X + gameOverHud.Width * 0.25f - actionIcons.frameWidth * 0.5f;
             gameOverHomeVect.Y = gameOverHudVect.Y + gameOverHud.Height * 0.66f - (actionIcons.frameWidth / 2);
 
             gameOverAVect.X = gameOverReplayVect.X;
-            gameOverAVect.Y = gameOverReplayVect.Y + ((float)actionIcons.frameWidth * 0.5f);
+            gameOverAVect.Y = gameOverReplayVect.Y + (actionIcons.frameWidth * 0.5f);
 
             gameOverBVect.X = gameOverHomeVect.X;
-            gameOverBVect.Y = gameOverReplayVect.Y + ((float)actionIcons.frameWidth * 0.5f);
+            gameOverBVect.Y = gameOverReplayVect.Y + (actionIcons.frameWidth * 0.5f);
         }
 
         /// <summary>
@@ -777,7 +777,7 @@ namespace Sliding_Threes
         {
             challengeOverStringVect = Game1.font1.MeasureString(challengeOverString);
             challengeOverStringVect.X = gameOverHudVect.X + gameOverHud.Width / 2 - challengeOverStringVect.X / 2;
-            challengeOverStringVect.Y = gameOverHudVect.Y + (float)gameOverHud.Height * 0.5f - challengeOverStringVect.Y / 2;
+            challengeOverStringVect.Y = gameOverHudVect.Y + gameOverHud.Height * 0.5f - challengeOverStringVect.Y / 2;
 
             challengeOverShadowStringVect.X = challengeOverStringVect.X - 2;
             challengeOverShadowStringVect.Y = challengeOverStringVect.Y - 2;
@@ -817,7 +817,7 @@ namespace Sliding_Threes
             }
             levelStringVect = Game1.font1.MeasureString(levelString);
             levelStringVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - levelStringVect.X / 2;
-            levelStringVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.1f - levelStringVect.Y / 2;
+            levelStringVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.1f - levelStringVect.Y / 2;
 
             levelDescription = WrapText.wrapText(Game1.font2, levelDescription, new Rectangle(0, 0, textBox.Width, textBox.Height), 10);
 
@@ -832,12 +832,12 @@ namespace Sliding_Threes
             goalScore = "SCORE: " +score;
             goalScoreVect = Game1.font1.MeasureString(goalScore) * goalAndBestScale;
             goalScoreVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - goalScoreVect.X / 2;
-            goalScoreVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.375f - goalScoreVect.Y / 2;
+            goalScoreVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.375f - goalScoreVect.Y / 2;
 
             bestScore = "BEST: " + BestScore;
             bestScoreVect = Game1.font1.MeasureString(bestScore) * goalAndBestScale;
             bestScoreVect.X = levelParametersHudVect.X + levelParametersHud.Width / 2 - bestScoreVect.X / 2;
-            bestScoreVect.Y = levelParametersHudVect.Y + (float)levelParametersHud.Height * 0.5f - bestScoreVect.Y / 2;
+            bestScoreVect.Y = levelParametersHudVect.Y + levelParametersHud.Height * 0.5f - bestScoreVect.Y / 2;
         }
         
         /// <summary>
@@ -944,7 +944,7 @@ namespace Sliding_Threes
 
             scoreStringVects[0] = Game1.font1.MeasureString(scoreStrings[0]);
             scoreStringVects[0].X = scoreHudVect.X + scoreHud.Width / 2 - scoreStringVects[0].X / 2;
-            scoreStringVects[0].Y = scoreHudVect.Y + (float)scoreHud.Height * 0.28125f - scoreStringVects[0].Y / 2;
+            scoreStringVects[0].Y = scoreHudVect.Y + scoreHud.Height * 0.28125f - scoreStringVects[0].Y / 2;
         }
 
         /// <summary>
@@ -985,18 +985,18 @@ namespace Sliding_Threes
             else if (score >= scores[1])
             {
                 individualStarSource.Y = 2 * starHUDFrameHeight;
-                starBarSource.Width = (int)((float)starBarPositions[2] + ((float)(score - scores[1]) / pointsPerPixel[2]));
+                starBarSource.Width = (int)(starBarPositions[2] + ((score - scores[1]) / pointsPerPixel[2]));
             }
             else if (score >= scores[0])
             {
                 individualStarSource.Y = 1 * starHUDFrameHeight;
-                starBarSource.Width = (int)((float)starBarPositions[1] + ((float)(score - scores[0]) / pointsPerPixel[1]));
+                starBarSource.Width = (int)(starBarPositions[1] + ((score - scores[0]) / pointsPerPixel[1]));
             }
             else
             {
                 // Below the first threshold the star frame stays at row 0, as set by
                 // resetStarProgress.
-                starBarSource.Width = (int)((float)starBarPositions[0] + ((float)score / pointsPerPixel[0]));
+                starBarSource.Width = (int)(starBarPositions[0] + (score / pointsPerPixel[0]));
             }
         }
 
@@ -1029,7 +1029,7 @@ namespace Sliding_Threes
             {
                 pauseStringVects[i] = Game1.font1.MeasureString(pauseStrings[i]);
                 pauseStringVects[i].X = pauseHudVect.X + pauseHud.Width / 2 - pauseStringVects[i].X/2;
-                pauseStringVects[i].Y = pauseHudVect.Y + (float)pauseHud.Height * (0.25f+(float)i*0.25f) - pauseStringVects[i].Y/2;
+                pauseStringVects[i].Y = pauseHudVect.Y + pauseHud.Height * (0.25f+i*0.25f) - pauseStringVects[i].Y/2;
             }
         }
 
