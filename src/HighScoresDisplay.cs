@@ -66,28 +66,28 @@ namespace Sliding_Threes
             // on the line at 1/14, the page title at 2.5/14, the column headers at 3.5/14, and row
             // i at (i + 4.5)/14. Ten rows fill the space down to 13.5/14, which is why
             // itemsPerPage must stay at 10 for this layout.
-            mainTitleVect.X = (float)highScoreTableRect.X + (float)highScoreTableRect.Width * 0.5f - (float)mainTitleVect.X / 2f;
-            mainTitleVect.Y = (float)highScoreTableRect.Y + (float)highScoreTableRect.Height / 14f * 1f - mainTitleVect.Y / 2f;
+            mainTitleVect.X = highScoreTableRect.X + highScoreTableRect.Width * 0.5f - mainTitleVect.X / 2f;
+            mainTitleVect.Y = highScoreTableRect.Y + highScoreTableRect.Height / 14f * 1f - mainTitleVect.Y / 2f;
 
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //RANK - rank is left aligned over left part of score table
             subTitleVects[0] = font.MeasureString(subTitles[0]) * fontScale;
             // Only the measured height is kept here. The rank column is left aligned at 5% of the
             // table width, so the text width plays no part.
-            subTitleVects[0] = new Vector2((float)highScoreTableRect.X + (float)highScoreTableRect.Width * 0.05f, (float)highScoreTableRect.Y + 3.5f * ((float)highScoreTableRect.Height / 14f) - subTitleVects[0].Y / 2f);
+            subTitleVects[0] = new Vector2(highScoreTableRect.X + highScoreTableRect.Width * 0.05f, highScoreTableRect.Y + 3.5f * (highScoreTableRect.Height / 14f) - subTitleVects[0].Y / 2f);
             
             //GAMERTAG - gamertag is centered over mid part of score table
             subTitleVects[1] = font.MeasureString(subTitles[1]) * fontScale;
-            subTitleVects[1] = new Vector2((float)highScoreTableRect.Center.X - (float)subTitleVects[1].X / 2f, (float)highScoreTableRect.Y + 3.5f * ((float)highScoreTableRect.Height / 14f) - subTitleVects[1].Y / 2f);
+            subTitleVects[1] = new Vector2(highScoreTableRect.Center.X - subTitleVects[1].X / 2f, highScoreTableRect.Y + 3.5f * (highScoreTableRect.Height / 14f) - subTitleVects[1].Y / 2f);
 
             //score - score is right justified and centered over right part of score table
             subTitleVects[2] = font.MeasureString(subTitles[2]) * fontScale;
             // Right aligned: the text ends at 92.5% of the table width, so the measured width is
             // subtracted from that edge.
-            subTitleVects[2] = new Vector2((float)highScoreTableRect.X + (float)highScoreTableRect.Width * 0.925f - subTitleVects[2].X, (float)highScoreTableRect.Y + 3.5f * ((float)highScoreTableRect.Height / 14f) - subTitleVects[2].Y / 2f);
+            subTitleVects[2] = new Vector2(highScoreTableRect.X + highScoreTableRect.Width * 0.925f - subTitleVects[2].X, highScoreTableRect.Y + 3.5f * (highScoreTableRect.Height / 14f) - subTitleVects[2].Y / 2f);
 
   
             // Placeholder rows shown until a real page is filled. Ranks 1..itemsPerPage match what
@@ -112,8 +112,8 @@ namespace Sliding_Threes
         {
             this.setPageTitle();
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //ok... fill page and set font position and text for each score based on the stuff filled in
             Game1.globalScoreBoards.fillPageFromFullList(scoreBoardIndex, pageIndex, page);
@@ -147,8 +147,8 @@ namespace Sliding_Threes
             this.setPageTitle();
 
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //ok... fill page and set font position and text for each score based on the stuff filled in
             if (SignedInGamer.SignedInGamers[Game1.controllingPlayers.returnControllingPlayer[0]].IsSignedInToLive)
@@ -193,13 +193,13 @@ namespace Sliding_Threes
             {
                 //get font to scale to fit the table
                 textPositions[i] = font.MeasureString(position[i]) * fontScale;
-                textPositions[i] = new Vector2((float)highScoreTableRect.X + (float)highScoreTableRect.Width * 0.05f, (float)highScoreTableRect.Y + ((float)i + 4.5f) * ((float)highScoreTableRect.Height / 14f) - textPositions[i].Y / 2f);
+                textPositions[i] = new Vector2(highScoreTableRect.X + highScoreTableRect.Width * 0.05f, highScoreTableRect.Y + (i + 4.5f) * (highScoreTableRect.Height / 14f) - textPositions[i].Y / 2f);
 
                 textPositions[i + position.Length] = font.MeasureString(names[i]) * fontScale;
-                textPositions[i + position.Length] = new Vector2((float)highScoreTableRect.Center.X - (float)textPositions[i + position.Length].X / 2f, (float)highScoreTableRect.Y + ((float)i + 4.5f) * ((float)highScoreTableRect.Height / 14f) - textPositions[i + position.Length].Y / 2f);
+                textPositions[i + position.Length] = new Vector2(highScoreTableRect.Center.X - textPositions[i + position.Length].X / 2f, highScoreTableRect.Y + (i + 4.5f) * (highScoreTableRect.Height / 14f) - textPositions[i + position.Length].Y / 2f);
                 
                 textPositions[i + position.Length * 2] = font.MeasureString(scores[i]) * fontScale;
-                textPositions[i + position.Length * 2] = new Vector2((float)highScoreTableRect.X + (float)highScoreTableRect.Width * 0.925f - textPositions[i + position.Length * 2].X, (float)highScoreTableRect.Y + ((float)i + 4.5f) * ((float)highScoreTableRect.Height / 14f) - textPositions[i + position.Length * 2].Y / 2f);
+                textPositions[i + position.Length * 2] = new Vector2(highScoreTableRect.X + highScoreTableRect.Width * 0.925f - textPositions[i + position.Length * 2].X, highScoreTableRect.Y + (i + 4.5f) * (highScoreTableRect.Height / 14f) - textPositions[i + position.Length * 2].Y / 2f);
             }
         }
 
@@ -400,8 +400,8 @@ namespace Sliding_Threes
 
             this.setPageTitle();
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //ok... fill page and set font position and text for each score based on the stuff filled in
             Game1.globalScoreBoards.fillPageFromFullList(scoreBoardIndex, pageIndex, page);
@@ -452,8 +452,8 @@ namespace Sliding_Threes
             this.setPageTitle();
 
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //ok... fill page and set font position and text for each score based on the stuff filled in
             Game1.globalScoreBoards.fillPageFromFilteredList(scoreBoardIndex, pageIndex, page, gamer);
@@ -497,8 +497,8 @@ namespace Sliding_Threes
 
             this.setPageTitle();
             titleVect = font.MeasureString(pageTitle) * fontScale;
-            titleVect.X = (float)highScoreTableRect.Center.X - (float)titleVect.X / 2f;
-            titleVect.Y = (float)highScoreTableRect.Y + 2.5f * ((float)highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
+            titleVect.X = highScoreTableRect.Center.X - titleVect.X / 2f;
+            titleVect.Y = highScoreTableRect.Y + 2.5f * (highScoreTableRect.Height / 14f) - titleVect.Y / 2f;
 
             //ok... fill page and set font position and text for each score based on the stuff filled in
             Game1.globalScoreBoards.fillPageThatContainsGamertagFromFullList(scoreBoardIndex, page, gamertag);
