@@ -305,7 +305,7 @@ namespace Sliding_Threes
                             break;
                         case State.advert:
                             //load advert for 5 seconds
-                            adTime -= (float)gameTime.ElapsedGameTime.Milliseconds;
+                            adTime -= gameTime.ElapsedGameTime.Milliseconds;
 
                             if (adTime <= 0.0f)
                             {

@@ -35,7 +35,7 @@ namespace Sliding_Threes
                 gameTypeStringVects[i].X = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.X - gameTypeStringVects[i].X / 2.0f;
                 // Stacks lines by their measured height around the centre: index 0 sits half a
                 // line above, 1 half below, 2 one and a half below.
-                gameTypeStringVects[i].Y = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.Y + gameTypeStringVects[i].Y * ((float)i - 0.5f);
+                gameTypeStringVects[i].Y = Game1.graphics.GraphicsDevice.Viewport.Bounds.Center.Y + gameTypeStringVects[i].Y * (i - 0.5f);
             }
         }
 
