@@ -27,11 +27,11 @@ namespace Sliding_Threes
 
         Texture2D solidWhite;
         /// <summary>
-        /// Despite the field names, this is black at alpha 175 of 255, so the screen behind shows
+        /// The white texture is tinted black at alpha 175 of 255, so the screen behind shows
         /// through dimmed.
         /// </summary>
-        Color solidWhiteColor = new Color(0, 0, 0, 175);
-        Rectangle solidWhiteRect;
+        Color faderColor = new Color(0, 0, 0, 175);
+        Rectangle faderRect;
 
         Texture2D speechBox;
         Rectangle speechBoxRect;
@@ -185,7 +185,7 @@ namespace Sliding_Threes
             solidWhite = Content.Load<Texture2D>("HUD/solidWhiteTexture");
             // The fader covers the viewport size read at load time. It is not recomputed if the
             // viewport changes later.
-            solidWhiteRect = Game1.graphics.GraphicsDevice.Viewport.Bounds;
+            faderRect = Game1.graphics.GraphicsDevice.Viewport.Bounds;
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace Sliding_Threes
         public void drawBackgroundFader(SpriteBatch spriteBatch)
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(solidWhite, solidWhiteRect, solidWhiteColor);
+            spriteBatch.Draw(solidWhite, faderRect, faderColor);
             spriteBatch.End();
         }
 
@@ -314,7 +314,7 @@ namespace Sliding_Threes
         public void drawTutorialMessage(SpriteBatch spriteBatch)
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(solidWhite, solidWhiteRect, solidWhiteColor);
+            spriteBatch.Draw(solidWhite, faderRect, faderColor);
             spriteBatch.Draw(speechBox, Vector2.Zero, null, Color.White,0f,Vector2.Zero,1f,monsterFlip,0f);
             spriteBatch.DrawString(Game1.font2, speech, (monsterFlip == SpriteEffects.None) ? speechVect : speechVectFlipped, Color.Black);
             if (displayExample)
@@ -1040,7 +1040,7 @@ namespace Sliding_Threes
         public void drawPause(SpriteBatch spriteBatch, int selection)
         {
             spriteBatch.Begin();
-            spriteBatch.Draw(solidWhite, solidWhiteRect, solidWhiteColor);
+            spriteBatch.Draw(solidWhite, faderRect, faderColor);
             spriteBatch.Draw(monsters[monsterSelection], talkingMonsterVect, null, Color.White, 0f, Vector2.Zero, 1f, monsterFlip, 0f);
             spriteBatch.Draw(pauseHud, pauseHudVect, Color.White);
             for (int i = 0; i < pauseStrings.Length; i++)
