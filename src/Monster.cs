@@ -615,7 +615,7 @@ namespace Sliding_Threes
 
                         if (destructionTimer <= 0)
                         {
-                            destructionTimer = 32;
+                            destructionTimer = movementAnimationSpeed;
 
                             if (isTrapped)
                             {
