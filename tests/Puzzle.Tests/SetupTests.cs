@@ -26,7 +26,7 @@ namespace Puzzle.Tests
                     bw.Write((byte)30);
                     bw.Write((byte)70);
                 }
-                MonsterTopScoreContainer scores = new MonsterTopScoreContainer(2, 10000);
+                MonsterTopScoreContainer scores = new MonsterTopScoreContainer(Game1.numberScoreBoards, Game1.scoresPerBoard);
                 scores.addEntry(0, new TopScoreEntry("saved", 640), null);
                 using (BinaryWriter bw = create(driver.saveFile("AllPlayers", "highscores.sav")))
                 {
